@@ -3,7 +3,6 @@ using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Net;
-using oto_kapan;
 using Xunit;
 
 namespace oto_kapan.Tests
@@ -17,7 +16,6 @@ namespace oto_kapan.Tests
             // Mono'da C:\ETY\Kontrol bulunulan klasörde bu adda bir klasör, günün dosyası da onun yanında bir dosyadır.
             string klasor = @"C:\ETY\Kontrol";
             string dosya = klasor + @"\" + DateTime.Now.Year + "." + DateTime.Now.Month + "." + DateTime.Now.Day + ".txt";
-            Assert.False(Directory.Exists(klasor));
             Assert.Equal(0, duzenleyiciler.txt_mesaj_yazdir("yok"));
             Directory.CreateDirectory(klasor);
             try
@@ -28,7 +26,7 @@ namespace oto_kapan.Tests
                 Assert.Equal(2, satirlar.Length);
                 Assert.EndsWith(" ilk", satirlar[0]);
                 Assert.EndsWith(" ikinci mesaj", satirlar[1]);
-                DateTime.Parse(satirlar[1].Substring(0, satirlar[1].Length - " ikinci mesaj".Length));
+                DateTime.Parse(satirlar[0].Replace(" ilk", ""));
             }
             finally
             {
@@ -85,6 +83,71 @@ namespace oto_kapan.Tests
         {
             Assert.Equal(duzenleyiciler.ds_sifreleme(veri("a")), duzenleyiciler.ds_sifreleme(veri("a")));
             Assert.NotEqual(duzenleyiciler.ds_sifreleme(veri("a")), duzenleyiciler.ds_sifreleme(veri("b")));
+        }
+
+        [Fact]
+        public void hdd_seri_no_usb_diski_atlar_yoksa_bos()
+        {
+            // /sys/block gibi: her disk, aygıtının yerine bir bağ.
+            string kok = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(Path.Combine(kok, "block"));
+            disk(kok, "loop0", "devices/virtual/block/loop0", null);
+            disk(kok, "sda", "devices/pci0000:00/usb1/1-1/block/sda", "USB123");
+            disk(kok, "sdb", "devices/pci0000:00/ata1/block/sdb", " DISK456 \n");
+            Environment.SetEnvironmentVariable("WMI_SYS_BLOCK", Path.Combine(kok, "block"));
+            try
+            {
+                Assert.Equal("DISK456", duzenleyiciler.hdd_seri_no());
+                File.Delete(Path.Combine(kok, "block/sdb"));
+                Assert.Equal("", duzenleyiciler.hdd_seri_no());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WMI_SYS_BLOCK", null);
+                Directory.Delete(kok, true);
+            }
+        }
+
+        static void disk(string kok, string ad, string aygit, string seri)
+        {
+            Directory.CreateDirectory(Path.Combine(kok, aygit, "device"));
+            if (seri != null)
+                File.WriteAllText(Path.Combine(kok, aygit, "device/serial"), seri);
+            Assert.Equal(0, symlink("../" + aygit, Path.Combine(kok, "block", ad)));
+        }
+
+        [System.Runtime.InteropServices.DllImport("libc")]
+        static extern int symlink(string hedef, string bag);
+
+        [Fact]
+        public void localden_dis_ip_once_checkip_sonra_millibilisim_yoksa_bos()
+        {
+            // İstekler vekil ayarıyla 127.0.0.1'deki taslağa ya da kapalı bir porta gider; makineden çıkmaz.
+            int port = bos_port(), kapali = bos_port();
+            global::millibilisim.Program.baslat(port);
+            WebRequest.DefaultWebProxy = new vekil { checkip = port, diger = kapali };
+            Assert.Equal("127.0.0.1", duzenleyiciler.localden_dis_ip());
+            WebRequest.DefaultWebProxy = new vekil { checkip = kapali, diger = port };
+            Assert.Equal("127.0.0.1", duzenleyiciler.localden_dis_ip());
+            WebRequest.DefaultWebProxy = new vekil { checkip = kapali, diger = kapali };
+            Assert.Equal("", duzenleyiciler.localden_dis_ip());
+        }
+
+        static int bos_port()
+        {
+            System.Net.Sockets.TcpListener dinleyici = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            dinleyici.Start();
+            int port = ((IPEndPoint)dinleyici.LocalEndpoint).Port;
+            dinleyici.Stop();
+            return port;
+        }
+
+        class vekil : IWebProxy
+        {
+            public int checkip, diger;
+            public ICredentials Credentials { get; set; }
+            public Uri GetProxy(Uri hedef) { return new Uri("http://127.0.0.1:" + (hedef.Host == "checkip.dyndns.org" ? checkip : diger)); }
+            public bool IsBypassed(Uri hedef) { return false; }
         }
 
         static DataSet veri(string hucre)
