@@ -27,8 +27,8 @@ namespace System.Management
                 // Her girdi aygıtın yerine bir bağdır; loop, zram gibileri /devices/virtual altındadır.
                 byte[] hedef = new byte[4096];
                 int uzunluk = readlink(girdi, hedef, hedef.Length);
-                string yol = uzunluk < 0 ? "/devices/virtual" : System.Text.Encoding.UTF8.GetString(hedef, 0, uzunluk);
-                if (yol.Contains("/devices/virtual"))
+                string yol = uzunluk < 0 ? "" : System.Text.Encoding.UTF8.GetString(hedef, 0, uzunluk);
+                if (uzunluk < 0 || yol.Contains("/devices/virtual"))
                     continue;
                 ManagementObject disk = new ManagementObject();
                 disk.ozellikler["InterfaceType"] = yol.Contains("/usb") ? "USB" : "SCSI";
