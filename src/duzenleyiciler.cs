@@ -197,13 +197,14 @@ namespace oto_kapan
         {
             string k_no = "";
 
-            ManagementObjectSearcher araClient = new ManagementObjectSearcher("SELECT * FROM Win32_DiskDrive"); //WMI(windows management instrumentation) üzerine sorgu gönderiyorum.. wmi win2k dan sonra olanlarda var.
-
-            foreach (ManagementObject aClient in araClient.Get())
+            using (ManagementObjectSearcher araClient = new ManagementObjectSearcher("SELECT * FROM Win32_DiskDrive")) //WMI(windows management instrumentation) üzerine sorgu gönderiyorum.. wmi win2k dan sonra olanlarda var.
+            using (ManagementObjectCollection diskler = araClient.Get())
+            foreach (ManagementObject aClient in diskler)
             {
-                if (aClient["InterfaceType"].ToString() != "USB")
+                using (aClient)
+                if (Convert.ToString(aClient["InterfaceType"]) != "USB")
                 {
-                    k_no = aClient.GetPropertyValue("SerialNumber").ToString();
+                    k_no = Convert.ToString(aClient.GetPropertyValue("SerialNumber"));
                     return k_no;
                 }
             }

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 
 namespace System.Management
 {
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : ComponentModel.Component
     {
         string sorgu;
 
@@ -15,11 +15,11 @@ namespace System.Management
             sorgu = queryString;
         }
 
-        public ManagementObject[] Get()
+        public ManagementObjectCollection Get()
         {
             if (!sorgu.EndsWith("FROM Win32_DiskDrive"))
                 throw new NotSupportedException(sorgu);
-            List<ManagementObject> diskler = new List<ManagementObject>();
+            ManagementObjectCollection diskler = new ManagementObjectCollection();
             string[] girdiler = Directory.GetFileSystemEntries(Environment.GetEnvironmentVariable("WMI_SYS_BLOCK") ?? "/sys/block");
             Array.Sort(girdiler, StringComparer.Ordinal);
             foreach (string girdi in girdiler)
@@ -32,19 +32,20 @@ namespace System.Management
                     continue;
                 ManagementObject disk = new ManagementObject();
                 disk.ozellikler["InterfaceType"] = yol.Contains("/usb") ? "USB" : "SCSI";
-                foreach (string seri in new[] { girdi + "/device/serial", girdi + "/serial" })
-                    if (!disk.ozellikler.ContainsKey("SerialNumber") && File.Exists(seri))
+                disk.ozellikler["SerialNumber"] = null;
+                foreach (string seri in new[] { girdi + "/serial", girdi + "/device/serial" })
+                    if (File.Exists(seri))
                         disk.ozellikler["SerialNumber"] = File.ReadAllText(seri).Trim();
                 diskler.Add(disk);
             }
-            return diskler.ToArray();
+            return diskler;
         }
 
         [DllImport("libc")]
         static extern int readlink(string yol, byte[] hedef, int boyut);
     }
 
-    public class ManagementObject
+    public class ManagementObject : ComponentModel.Component
     {
         internal Dictionary<string, object> ozellikler = new Dictionary<string, object>();
 
@@ -57,5 +58,11 @@ namespace System.Management
         {
             return ozellikler[propertyName];
         }
+    }
+
+    // Taslak bırakacak bir kaynak tutmaz.
+    public class ManagementObjectCollection : List<ManagementObject>, IDisposable
+    {
+        public void Dispose() { }
     }
 }
