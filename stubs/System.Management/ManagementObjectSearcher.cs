@@ -33,8 +33,8 @@ namespace System.Management
                 ManagementObject disk = new ManagementObject();
                 disk.ozellikler["InterfaceType"] = yol.Contains("/usb") ? "USB" : "SCSI";
                 disk.ozellikler["SerialNumber"] = null;
-                foreach (string seri in new[] { girdi + "/serial", girdi + "/device/serial" })
-                    if (File.Exists(seri))
+                foreach (string seri in new[] { girdi + "/device/serial", girdi + "/serial" })
+                    if (disk.ozellikler["SerialNumber"] == null && File.Exists(seri))
                         disk.ozellikler["SerialNumber"] = File.ReadAllText(seri).Trim();
                 diskler.Add(disk);
             }
