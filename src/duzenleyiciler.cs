@@ -11,7 +11,7 @@ namespace oto_kapan
         internal static short txt_mesaj_yazdir(string mesaj)
         {
             System.IO.StreamWriter writer;
-            System.IO.FileStream fileStreamm;
+            System.IO.FileStream fileStream;
             try
             {
                 // tarih bilgilerine göre yazilan txt dosyasi local e formlarve islemler olusmus mu diye bakiyoruz.
@@ -19,9 +19,9 @@ namespace oto_kapan
                 {
                     if (!System.IO.File.Exists(@"C:\ETY\Kontrol\" + DateTime.Now.Year + "." + DateTime.Now.Month.ToString() + "." + DateTime.Now.Day.ToString() + ".txt"))
                     {
-                        fileStreamm = new System.IO.FileStream(@"C:\ETY\Kontrol\" + DateTime.Now.Year + "." + DateTime.Now.Month.ToString() + "." + DateTime.Now.Day.ToString() + ".txt", System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
-                        fileStreamm.Close();
-                        fileStreamm.Dispose();
+                        fileStream = new System.IO.FileStream(@"C:\ETY\Kontrol\" + DateTime.Now.Year + "." + DateTime.Now.Month.ToString() + "." + DateTime.Now.Day.ToString() + ".txt", System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+                        fileStream.Close();
+                        fileStream.Dispose();
                     }
 
                     writer = System.IO.File.AppendText(@"C:\ETY\Kontrol\" + DateTime.Now.Year + "." + DateTime.Now.Month.ToString() + "." + DateTime.Now.Day.ToString() + ".txt");
