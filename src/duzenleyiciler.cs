@@ -42,38 +42,38 @@ namespace oto_kapan
 
         internal static string localden_dis_ip()
         {
-            string local_ip = "";
+            string dis_ip = "";
            WebClient wc;
             try
             {
                 wc = new WebClient();
-                local_ip = wc.DownloadString("http://checkip.dyndns.org/");
-                local_ip = new System.Text.RegularExpressions.Regex(@"\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}").Matches(local_ip)[0].ToString();
-                return local_ip;
+                dis_ip = wc.DownloadString("http://checkip.dyndns.org/");
+                dis_ip = new System.Text.RegularExpressions.Regex(@"\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}").Matches(dis_ip)[0].ToString();
+                return dis_ip;
             }
             catch
             {
-                local_ip = "";
+                dis_ip = "";
 
             }
 
-            if (local_ip.Trim() == "")
+            if (dis_ip.Trim() == "")
             {
                 //milli biliskten hangi ip ile internete eristiğini aldım.
                 try
                 {
                     oto_kapan.millibilisim.istek istek_gonder = new millibilisim.istek();
-                    local_ip = istek_gonder.ia(duzenleyiciler.hdd_seri_no(), duzenleyiciler.sifrele(duzenleyiciler.hdd_seri_no()));
-                    return local_ip;
+                    dis_ip = istek_gonder.ia(duzenleyiciler.hdd_seri_no(), duzenleyiciler.sifrele(duzenleyiciler.hdd_seri_no()));
+                    return dis_ip;
                 }
                 catch
                 {
-                    local_ip = "";
+                    dis_ip = "";
                 }
 
             }
 
-            return local_ip;
+            return dis_ip;
         }
         internal static string dis_ip_sifrele(string dis_ip)
         {
