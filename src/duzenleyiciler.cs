@@ -93,12 +93,12 @@ namespace oto_kapan
             System.Security.Cryptography.MD5CryptoServiceProvider md5Obj = new System.Security.Cryptography.MD5CryptoServiceProvider();
             System.Security.Cryptography.SHA1CryptoServiceProvider sha1Obj = new System.Security.Cryptography.SHA1CryptoServiceProvider();
             byte[] byteArrayData;
-            byte[] vcd;
-            byte[] vcDizi;
+            byte[] sha1Dizi;
+            byte[] md5Dizi;
             byteArrayData = System.Text.Encoding.UTF8.GetBytes(metin);
-            vcDizi = md5Obj.ComputeHash(byteArrayData);
-            vcd = sha1Obj.ComputeHash(vcDizi);
-            return Convert.ToBase64String(vcd).ToString();
+            md5Dizi = md5Obj.ComputeHash(byteArrayData);
+            sha1Dizi = sha1Obj.ComputeHash(md5Dizi);
+            return Convert.ToBase64String(sha1Dizi);
         }
 
         internal static string ozel_karak_silinmis_yazi(string yazi)
