@@ -199,12 +199,12 @@ namespace oto_kapan
 
             using (ManagementObjectSearcher araClient = new ManagementObjectSearcher("SELECT * FROM Win32_DiskDrive")) //WMI(windows management instrumentation) üzerine sorgu gönderiyorum.. wmi win2k dan sonra olanlarda var.
             using (ManagementObjectCollection diskler = araClient.Get())
-            foreach (ManagementObject aClient in diskler)
+            foreach (ManagementObject disk in diskler)
             {
-                using (aClient)
-                if (Convert.ToString(aClient["InterfaceType"]) != "USB")
+                using (disk)
+                if (Convert.ToString(disk["InterfaceType"]) != "USB")
                 {
-                    k_no = Convert.ToString(aClient.GetPropertyValue("SerialNumber"));
+                    k_no = Convert.ToString(disk.GetPropertyValue("SerialNumber"));
                     return k_no;
                 }
             }
